@@ -190,7 +190,7 @@ public class CrowdController : MonoBehaviour
     {
         GameObject crowdObject = new GameObject();
         Material crowdMaterial = new Material(_shader);
-        int textureIndex = Random.Range(0, Textures.Count);
+        int textureIndex = Random.Range(0, Textures.Count / 2);
 
         // Textures, Masks, StartFrame and EndFrame are read in pairs at textureIndex*2. The frame
         // lists use *2 for idle and *2+1 for happy. TileX and TileY are indexed by textureIndex

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Core.Factory;
 using Assets.Core.Manager;
-using Assets.Core.Models.BattleEffects;
 using Assets.Core.Models.Skills;
 using UnityEngine;
 

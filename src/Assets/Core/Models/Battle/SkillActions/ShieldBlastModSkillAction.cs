@@ -1,5 +1,4 @@
 using Assets.Core.Manager;
-using Assets.Core.Models.BattleEffects;
 using Assets.Core.Models.Skills;
 using UnityEngine;
 

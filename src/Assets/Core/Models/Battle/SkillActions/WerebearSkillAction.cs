@@ -1,4 +1,3 @@
-using Assets.Core.Models.BattleEffects;
 using Assets.Core.Models.Skills;
 using UnityEngine;
 
