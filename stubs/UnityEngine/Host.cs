@@ -219,6 +219,7 @@ namespace UnityEngine
             SendAll("LateUpdate");
             SendAll("OnGUI");
             Resume(true);
+            GUILayout.Clicked.Clear();
         }
 
         public static void Frames(int count, float deltaTime = 1f / 30f)
@@ -229,6 +230,9 @@ namespace UnityEngine
         /// <summary>Sends OnApplicationPause to every script, as the player does when the app goes to
         /// the background and back.</summary>
         public static void Pause(bool paused) => SendAll("OnApplicationPause", null, paused);
+
+        /// <summary>Clicks the GUILayout button with this label in the next frame's OnGUI.</summary>
+        public static void Click(string label) => GUILayout.Clicked.Add(label);
 
         /// <summary>Ends the player: a new start follows, with the saved PlayerPrefs read back.</summary>
         public static void Reset()
@@ -244,7 +248,16 @@ namespace UnityEngine
             Time.time = 0;
             Time.frameCount = 0;
             PlayerPrefs.Values = null;
+            GUILayout.Clicked.Clear();
         }
+    }
+
+    /// <summary>Draws nothing: a button is pressed when the host has clicked its label.</summary>
+    public static class GUILayout
+    {
+        internal static readonly HashSet<string> Clicked = new HashSet<string>();
+
+        public static bool Button(string text) => Clicked.Remove(text);
     }
 
     public abstract class CustomYieldInstruction
