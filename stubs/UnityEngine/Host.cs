@@ -231,6 +231,13 @@ namespace UnityEngine
         /// the background and back.</summary>
         public static void Pause(bool paused) => SendAll("OnApplicationPause", null, paused);
 
+        /// <summary>Quits the player: OnApplicationQuit goes to every script and PlayerPrefs are saved.</summary>
+        public static void Quit()
+        {
+            SendAll("OnApplicationQuit");
+            PlayerPrefs.Save();
+        }
+
         /// <summary>Clicks the GUILayout button with this label in the next frame's OnGUI.</summary>
         public static void Click(string label) => GUILayout.Clicked.Add(label);
 
@@ -249,6 +256,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             PlayerPrefs.Values = null;
             GUILayout.Clicked.Clear();
+            Analytics.Analytics.Sent.Clear();
         }
     }
 
@@ -299,6 +307,7 @@ namespace UnityEngine
             { typeof(TextAsset), new[] { ".json", ".txt", ".bytes" } },
             { typeof(Sprite), new[] { ".png", ".jpg" } },
             { typeof(Texture2D), new[] { ".png", ".jpg" } },
+            { typeof(AudioClip), new[] { ".wav", ".ogg", ".mp3" } },
         };
 
         /// <summary>A missing path gives null, as in Unity.</summary>

@@ -96,7 +96,7 @@ namespace UnityEngine
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var skip = engine ? field.Name == "_parent" || field.Name == "Children" || field.Name == "Awoken" || field.Name == "Started"
-                        : !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.IsNotSerialized || typeof(Delegate).IsAssignableFrom(field.FieldType);
+                        : !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(field.FieldType);
                     if (skip)
                     {
                         continue;

@@ -1,6 +1,6 @@
 // Stand-in for the fastJSON library's JSON class, which is not served: parsing is handed on to
 // System.Text.Json and gives fastJSON's types (Dictionary<string, object>, List<object>, string,
-// long, double, bool, null).
+// long, double, bool, null); ToJSON writes such objects back.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -15,6 +15,11 @@ namespace fastJSON
             {
                 return ToObject(document.RootElement);
             }
+        }
+
+        public static string ToJSON(object obj)
+        {
+            return JsonSerializer.Serialize(obj);
         }
 
         private static object ToObject(JsonElement element)

@@ -21,5 +21,42 @@ namespace Assets.Core.Extensions
             object value;
             return node != null && node.TryGetValue(key, out value) && value is Dictionary<string, object> ? (Dictionary<string, object>)value : new Dictionary<string, object>();
         }
+
+        public static int GetInt(this Dictionary<string, object> node, string key, int defaultValue)
+        {
+            object value;
+            return node != null && node.TryGetValue(key, out value) && value != null ? System.Convert.ToInt32(value) : defaultValue;
+        }
+
+        public static float GetFloat(this Dictionary<string, object> node, string key, float defaultValue)
+        {
+            object value;
+            return node != null && node.TryGetValue(key, out value) && value != null ? System.Convert.ToSingle(value) : defaultValue;
+        }
+
+        public static bool GetBool(this Dictionary<string, object> node, string key, bool defaultValue)
+        {
+            object value;
+            return node != null && node.TryGetValue(key, out value) && value is bool ? (bool)value : defaultValue;
+        }
+
+        /// <summary>
+        /// A missing key gives an empty list.
+        /// </summary>
+        public static List<object> GetList(this Dictionary<string, object> node, string key)
+        {
+            object value;
+            return node != null && node.TryGetValue(key, out value) && value is List<object> ? (List<object>)value : new List<object>();
+        }
+
+        /// <summary>
+        /// Reads the value for a level from a list that holds one value per level, starting at
+        /// level 1; levels past the end take the last value, and an empty list gives 0.
+        /// </summary>
+        public static int GetByLevel(this Dictionary<string, object> node, string key, int level)
+        {
+            var values = node.GetList(key);
+            return values.Count == 0 ? 0 : System.Convert.ToInt32(values[System.Math.Max(0, System.Math.Min(level, values.Count) - 1)]);
+        }
     }
 }

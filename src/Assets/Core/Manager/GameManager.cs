@@ -89,6 +89,7 @@ namespace Assets.Core.Manager
 
         public void Awake()
         {
+            _mainUrl = Environment.GetEnvironmentVariable("GAME_MAIN_URL") ?? _mainUrl;
             Input.multiTouchEnabled = false;
             Application.targetFrameRate = 30;
             Debug.logger.logEnabled = LogEnabled;

@@ -1,0 +1,8 @@
+namespace Assets.Core.Models.Battle
+{
+    public enum AttackType
+    {
+        Spell,
+        AutoAttack
+    }
+}
