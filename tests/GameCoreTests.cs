@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Core.Models.Battle;
+using Assets.Core.Models.Reward;
+using UnityEngine;
+using UnityEngine.Analytics;
+using Xunit;
+
+namespace Tests
+{
+    public class GameCoreTests : GameTest
+    {
+        private static List<string> Events(string name) => Analytics.Sent.Where(e => e.Key == name).Select(e => string.Join(",", e.Value.Where(v => v.Key != "uid").Select(v => v.Key + "=" + v.Value))).ToList();
+
+        [Fact]
+        public void StartLoadsTheDataAndThePlayerThenWaitsForTheServerTimeBeforeTheMenu()
+        {
+            var manager = Boot();
+            Assert.Equal("boot", Scene);
+            Assert.Equal(6, manager.References.CharacterViews.Count);
+            Assert.Equal("warrior", manager.Player.CurrentCharacter.Id);
+            Assert.Equal(32, manager.Player.Uid.Length);
+            Assert.Single(Events("start"));
+
+            RunUntil(() => Scene == "menu");
+            Assert.InRange(manager.Player.TimeNow, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 5, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5);
+            Assert.Equal(0, manager.RequestManager.CountFail);
+        }
+
+        [Fact]
+        public void WithNoServerTheGameWaitsAndCountsTheFailure()
+        {
+            var manager = Boot(withServer: false);
+            RunUntil(() => manager.RequestManager.CountFail > 0);
+            Host.Frames(10);
+            Assert.Equal("boot", Scene);
+            Assert.Equal(1, manager.RequestManager.CountFail);
+            manager.TransactionManager.AddTransaction("energy_pack", "o9", 9);
+        }
+
+        [Fact]
+        public void UnusedPurchasesAreRewardedOnceEach()
+        {
+            var rewards = new List<RewardResult>();
+            var manager = Boot();
+            manager.TransactionManager.OnReward += rewards.Add;
+            RunUntil(() => rewards.Count > 0 && Scene == "menu");
+            Host.Frames(5);
+            manager.TransactionManager.LoadTransaction();
+            Host.Frames(50);
+
+            Assert.Single(rewards);
+            Assert.Equal(new[] { "gold 200", "helmet 1" }, rewards[0].Items.Select(i => i.Id + " " + i.Amount));
+            Assert.Equal(300, manager.Player.Gold);
+            Assert.Equal(20, manager.Player.Energy);
+            Assert.Equal(1, manager.Player.Items["helmet"].CurrentLevel);
+            var energy = manager.TransactionManager.GetTransaction("energy_pack");
+            Assert.Equal(("energy", 10, "Ten energy"), (energy.TypeReward, energy.Amount, energy.Description));
+        }
+
+        [Fact]
+        public void APlayerChangeIsSavedEncryptedAndLoadedAtTheNextStart()
+        {
+            var manager = Boot("[]");
+            RunUntil(() => Scene == "menu");
+            manager.Player.RewardEnergy(5);
+            var uid = manager.Player.Uid;
+            Host.Frame();
+            Assert.DoesNotContain(uid, PlayerPrefs.GetString("player"));
+
+            manager = Restart();
+            Assert.Equal(uid, manager.Player.Uid);
+            Assert.Equal(15, manager.Player.Energy);
+        }
+
+        [Fact]
+        public void LoadProgressNewReplacesThePlayerOnlyWithAnOkAnswer()
+        {
+            var manager = Boot("[]");
+            RunUntil(() => Scene == "menu");
+            var other = NewPlayer("mage", 2);
+            manager.CryptoManager.SaveData(other);
+            var data = PlayerPrefs.GetString("player");
+
+            manager.LoadProgressNew("{\"result\":\"error\"}");
+            Assert.Equal("warrior", manager.Player.CurrentCharacter.Id);
+            manager.LoadProgressNew("{\"result\":\"ok\",\"data\":\"" + data + "\"}");
+            Assert.Equal(other.Uid, manager.Player.Uid);
+            Assert.Equal(2, manager.Player.CurrentCharacter.CurrentLevel);
+            RunUntil(() => Scene == "menu");
+        }
+
+        [Fact]
+        public void ResumeSendsTheEventAndLeavesABattleForTheMenuAndQuitSendsExit()
+        {
+            var manager = Boot("[]");
+            RunUntil(() => Scene == "menu");
+            manager.BattleManager.StartBattle();
+            Host.Frame();
+            Assert.Equal("battle", Scene);
+
+            Host.Pause(false);
+            Host.Frame();
+            Assert.Equal("menu", Scene);
+            Assert.Single(Events("min"));
+            Host.Quit();
+            Assert.Single(Events("exit"));
+        }
+
+        [Fact]
+        public void AnEquipmentChangeIsSentWithTheItemLevel()
+        {
+            var manager = Boot("[]");
+            manager.Player.Items["sword"].CurrentLevel = 3;
+            manager.Player.CurrentCharacter.SetItem("weapon", "sword");
+            Assert.Equal(new[] { "character=warrior,item=sword,level=3" }, Events("change_equipment"));
+        }
+
+        [Fact]
+        public void ABattleStartedByTheBattleManagerPlaysToGameOver()
+        {
+            Random.InitState(20);
+            var manager = Boot("[]");
+            manager.BattleManager.StartBattle();
+            Assert.Equal(3, manager.BattleManager.FirstTeam.Count);
+            Assert.Same(manager.Player, manager.BattleManager.FirstTeam[0]);
+            var battle = Battle(manager.BattleManager.FirstTeam, manager.BattleManager.SecondTeam);
+            var results = new List<bool>();
+            var leavers = new List<PlayerModel>();
+            battle.OnGameOver += results.Add;
+            foreach (var fighter in battle.FirstTeam.Concat(battle.SecondTeam))
+                fighter.OnSwitchToAI += leavers.Add;
+            battle.Start();
+            for (var i = 0; i < 20000 && !battle.IsGameover; i++)
+                battle.Update(0.05f);
+
+            Assert.True(battle.IsGameover);
+            Assert.Equal(new[] { battle.IsWin }, results);
+            Assert.Equal(battle.IsWin, battle.SecondTeam.All(p => p.IsDead));
+            Assert.True(leavers.Single().IsBot && leavers[0].IsAI);
+        }
+    }
+}
