@@ -33,7 +33,10 @@ namespace UnityEngine
         /// and their fields set.</summary>
         public static void Build(Action build)
         {
-            foreach (var go in Collect(build, Live).Where(go => go.transform.parent == null))
+            var built = Collect(build);
+            Adopt(built);
+            if (Building) return;
+            foreach (var go in built.Where(go => go.transform.parent == null || !built.Contains(go.transform.parent.gameObject)))
             {
                 Awaken(go);
             }
@@ -43,11 +46,11 @@ namespace UnityEngine
         public static GameObject Prefab(Func<GameObject> build)
         {
             GameObject prefab = null;
-            Collect(() => prefab = build(), new List<GameObject>());
+            Collect(() => prefab = build());
             return prefab;
         }
 
-        private static List<GameObject> Collect(Action build, List<GameObject> into)
+        internal static List<GameObject> Collect(Action build)
         {
             var outer = Pending;
             var built = Pending = new List<GameObject>();
@@ -58,10 +61,12 @@ namespace UnityEngine
             finally
             {
                 Pending = outer;
-                (outer ?? into).AddRange(built);
             }
             return built;
         }
+
+        /// <summary>Puts built objects in the scene being built, or in the live one.</summary>
+        internal static void Adopt(List<GameObject> built) => (Pending ?? Live).AddRange(built);
 
         internal static void Awaken(GameObject root)
         {
@@ -220,6 +225,7 @@ namespace UnityEngine
             SendAll("OnGUI");
             Resume(true);
             GUILayout.Clicked.Clear();
+            Input.Released.Clear();
         }
 
         public static void Frames(int count, float deltaTime = 1f / 30f)
@@ -237,6 +243,9 @@ namespace UnityEngine
             SendAll("OnApplicationQuit");
             PlayerPrefs.Save();
         }
+
+        /// <summary>Presses and releases a key: GetKeyUp sees it in the next frame.</summary>
+        public static void Press(KeyCode key) => Input.Released.Add(key);
 
         /// <summary>Clicks the GUILayout button with this label in the next frame's OnGUI.</summary>
         public static void Click(string label) => GUILayout.Clicked.Add(label);
@@ -257,6 +266,8 @@ namespace UnityEngine
             PlayerPrefs.Values = null;
             GUILayout.Clicked.Clear();
             Analytics.Analytics.Sent.Clear();
+            Input.Released.Clear();
+            SceneManagement.SceneManager.Clear();
         }
     }
 
@@ -384,6 +395,8 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        internal static void Clear() => sceneLoaded = null;
 
         /// <summary>The scene is loaded at the start of the next frame, as in Unity.</summary>
         public static void LoadScene(string sceneName) => Host.PendingScene = sceneName;

@@ -45,7 +45,7 @@ namespace UnityEngine
             }
             var map = new Dictionary<Object, Object>();
             GameObject clone = null;
-            Host.Build(() => clone = CloneTree(sourceGo, map));
+            Host.Adopt(Host.Collect(() => clone = CloneTree(sourceGo, map)));
             clone.name = sourceGo.name + "(Clone)";
             if (parent != null)
             {
@@ -56,7 +56,7 @@ namespace UnityEngine
                     clone.transform.rotation = sourceGo.transform.rotation;
                 }
             }
-            Host.Awaken(clone);
+            if (!Host.Building) Host.Awaken(clone);
             return (T)map[original];
         }
 

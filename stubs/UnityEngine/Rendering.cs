@@ -193,9 +193,34 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
+    /// <summary>Holds its parameters: a trigger stays set until reset, as nothing consumes it.</summary>
     public class Animator : Behaviour
     {
+        private readonly Dictionary<int, bool> _parameters = new Dictionary<int, bool>();
+
         public float speed = 1f;
+
+        public static int StringToHash(string name) => Shader.PropertyToID(name);
+
+        public void SetTrigger(int id) => _parameters[id] = true;
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetBool(string name, bool value) => _parameters[StringToHash(name)] = value;
+        public bool GetBool(string name) => _parameters.TryGetValue(StringToHash(name), out var value) && value;
+
+        /// <summary>Starts the state over: its triggers are cleared.</summary>
+        public void Play(string stateName) => _parameters.Clear();
+    }
+
+    public class Animation : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+
+        public bool Play() => isPlaying = true;
+    }
+
+    public static class RenderSettings
+    {
+        public static Color ambientSkyColor { get; set; }
     }
 
     public class Camera : Behaviour
@@ -225,5 +250,43 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Material material;
+        public float fillAmount = 1f;
+
+        /// <summary>Nothing is drawn, so there is no size to take.</summary>
+        public void SetNativeSize()
+        {
+        }
+    }
+
+    public class Text : MonoBehaviour
+    {
+        public string text = string.Empty;
+    }
+
+    public class Button : MonoBehaviour
+    {
+        public class ButtonClickedEvent : Events.UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> _listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => _listeners.Add(call);
+        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
+
+        public void Invoke()
+        {
+            foreach (var listener in _listeners.ToList()) listener();
+        }
     }
 }

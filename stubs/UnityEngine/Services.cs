@@ -61,14 +61,26 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) => OneShots.Add(clip);
     }
 
+    public enum KeyCode
+    {
+        Escape = 27
+    }
+
     public static class Input
     {
+        internal static readonly HashSet<KeyCode> Released = new HashSet<KeyCode>();
+
         public static bool multiTouchEnabled { get; set; } = true;
+
+        /// <summary>True in the frame after the host released the key.</summary>
+        public static bool GetKeyUp(KeyCode key) => Released.Contains(key);
     }
 
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
+
+        public static void Quit() => Host.Quit();
     }
 }
 
