@@ -53,6 +53,7 @@ namespace Tests
         {
             Host.Quit();
             Host.Reset();
+            SceneManager.sceneLoaded += OnSceneLoaded;
             Scene = null;
             return Boot();
         }
