@@ -55,7 +55,7 @@ namespace Example
                 RunUntil(() => scene == "battle");
                 var battle = UnityEngine.Object.FindObjectOfType<BattleController>();
                 Console.WriteLine("fighters: " + string.Join(" and ", new[] { battle.BattleModel.FirstTeam, battle.BattleModel.SecondTeam }.Select(team => string.Join(", ", team.Select(f => f.User.Name + " (" + f.Character.Id + ", " + f.Health + " hp)")))));
-                RunUntil(() => battle.BattleUiController.Container.CounterController.Container.Root.activeSelf == false && Time.time > 7);
+                RunUntil(() => !battle.BattleUiController.Container.CounterController.Container.Root.activeSelf);
                 var ui = battle.BattleUiController.Container;
                 ui.StanceAttackButton.onClick.Invoke();
                 Console.WriteLine("attack stance: attack " + battle.BattleModel.PlayerModel.Attack);
@@ -85,10 +85,10 @@ namespace Example
 
         private static void RunUntil(Func<bool> done)
         {
-            for (var i = 0; i < 3000 && !done(); i++)
+            for (var i = 0; i < 20000 && !done(); i++)
             {
                 Host.Frame();
-                Thread.Sleep(2);
+                Thread.Sleep(1);
             }
         }
     }
