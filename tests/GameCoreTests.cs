@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Core.Extensions;
+using Assets.Core.Factory;
 using Assets.Core.Models.Battle;
+using Assets.Core.Models.Battle.Effects;
+using Assets.Core.Models.Battle.SkillActions;
 using Assets.Core.Models.Reward;
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -56,6 +60,9 @@ namespace Tests
             Assert.Equal(1, manager.Player.Items["helmet"].CurrentLevel);
             var energy = manager.TransactionManager.GetTransaction("energy_pack");
             Assert.Equal(("energy", 10, "Ten energy"), (energy.TypeReward, energy.Amount, energy.Description));
+            manager.TransactionManager.AddTransaction("energy_pack", "o3", 3);
+            manager.TransactionManager.UseAllUnusedTransaction();
+            RunUntil(() => manager.Player.Energy == 30);
         }
 
         [Fact]
@@ -82,8 +89,10 @@ namespace Tests
             manager.CryptoManager.SaveData(other);
             var data = PlayerPrefs.GetString("player");
 
+            Scene = null;
             manager.LoadProgressNew("{\"result\":\"error\"}");
-            Assert.Equal("warrior", manager.Player.CurrentCharacter.Id);
+            Host.Frame();
+            Assert.Equal(("warrior", "menu"), (manager.Player.CurrentCharacter.Id, Scene));
             manager.LoadProgressNew("{\"result\":\"ok\",\"data\":\"" + data + "\"}");
             Assert.Equal(other.Uid, manager.Player.Uid);
             Assert.Equal(2, manager.Player.CurrentCharacter.CurrentLevel);
@@ -114,6 +123,19 @@ namespace Tests
             manager.Player.Items["sword"].CurrentLevel = 3;
             manager.Player.CurrentCharacter.SetItem("weapon", "sword");
             Assert.Equal(new[] { "character=warrior,item=sword,level=3" }, Events("change_equipment"));
+        }
+
+        [Fact]
+        public void EverySkillActionAndEffectClassIsMadeForAnIdOfTheData()
+        {
+            var manager = Boot("[]", withServer: false);
+            var skills = manager.References.GetNode("skills").Values.Concat(manager.References.GetNode("skill_modifers").Values).Cast<Dictionary<string, object>>().ToList();
+            var actions = skills.Select(s => s.GetString("skill_action", null)).Where(id => id != null).Select(id => FactoryManager.Factory.Build<SkillActionBase>(id).GetType());
+            var effects = skills.Select(s => s.GetString("effect", null)).Where(id => id != null).Concat(manager.References.EffectViews.Keys).Select(id => FactoryManager.Factory.Build<EffectModelBase>(id).GetType());
+            var classes = typeof(SkillActionBase).Assembly.GetTypes().Where(t => !t.IsAbstract && (t.IsSubclassOf(typeof(SkillActionBase)) || t.IsSubclassOf(typeof(EffectModelBase))));
+
+            Assert.Equal(32, actions.Distinct().Count());
+            Assert.Equal(classes.OrderBy(t => t.Name), actions.Concat(effects).Distinct().OrderBy(t => t.Name));
         }
 
         [Fact]
