@@ -305,8 +305,6 @@ namespace UnityEngine
         {
             if (logger.logEnabled) Console.WriteLine(message);
         }
-
-        public static void LogError(object message) => Log(message);
     }
 
     public static class Resources
