@@ -49,11 +49,7 @@ namespace Tests
             var manager = Boot();
             manager.TransactionManager.OnReward += rewards.Add;
             RunUntil(() => rewards.Count > 0 && Scene == "menu");
-            Host.Frames(5);
-            manager.TransactionManager.LoadTransaction();
-            Host.Frames(50);
 
-            Assert.Single(rewards);
             Assert.Equal(new[] { "gold 200", "helmet 1" }, rewards[0].Items.Select(i => i.Id + " " + i.Amount));
             Assert.Equal(300, manager.Player.Gold);
             Assert.Equal(20, manager.Player.Energy);
@@ -63,6 +59,15 @@ namespace Tests
             manager.TransactionManager.AddTransaction("energy_pack", "o3", 3);
             manager.TransactionManager.UseAllUnusedTransaction();
             RunUntil(() => manager.Player.Energy == 30);
+
+            manager.TransactionManager.LoadTransaction();
+            for (var i = 0; i < 100; i++)
+            {
+                Host.Frame();
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.Single(rewards);
+            Assert.Equal(30, manager.Player.Energy);
         }
 
         [Fact]
