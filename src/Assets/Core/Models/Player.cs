@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.Extensions;
 using Assets.Core.Models.Characters;
+using Assets.Core.Models.Characters.Levels.Views;
 using Assets.Core.Models.Items;
 using Assets.Core.Models.Reward;
 using Assets.framework.models.social_connect;
@@ -69,14 +70,19 @@ namespace Assets.Core.Models
             TimeNow = ts;
         }
 
+        private LevelView GetLevel(string characterId)
+        {
+            return _references.CharacterViews[characterId].Levels[Characters[characterId].CurrentLevel];
+        }
+
         public int GetHealth(string characterId)
         {
-            return _references.CharacterViews[characterId].Levels[Characters[characterId].CurrentLevel].Health;
+            return GetLevel(characterId).Health;
         }
 
         public int GetAttack(string characterId)
         {
-            return _references.CharacterViews[characterId].Levels[Characters[characterId].CurrentLevel].Attack;
+            return GetLevel(characterId).Attack;
         }
 
         public RewardResult BattleAward(bool isWin)

@@ -29,9 +29,9 @@ namespace Assets.Core.Models.Battle.Skills
         {
             _playerModel = playerModel;
             var modifers = playerModel.Character.Modifers.Select(id => manager.References.SkillModiferViews[id]).ToList();
-            Skills = playerModel.CharacterView.Skills.ToDictionary(id => id, id => new SkillModel(id, manager, playerModel, modifers.Where(m => m.SkillId == id).ToList()));
-            var autoAttack = playerModel.CharacterView.AutoAttack;
-            CurrentAutoAttack = new SkillModel(autoAttack, manager, playerModel, modifers.Where(m => m.SkillId == autoAttack).ToList());
+            Func<string, SkillModel> create = id => new SkillModel(id, manager, playerModel, modifers.Where(m => m.SkillId == id).ToList());
+            Skills = playerModel.CharacterView.Skills.ToDictionary(id => id, create);
+            CurrentAutoAttack = create(playerModel.CharacterView.AutoAttack);
             foreach (var skill in All())
                 skill.OnCreateSkillAction += OnCreateSkill;
         }
