@@ -7,10 +7,16 @@ namespace Assets.Core.Extensions
     /// </summary>
     public static class DictionaryExtensions
     {
-        public static string GetString(this Dictionary<string, object> node, string key, string defaultValue)
+        private static object Get(Dictionary<string, object> node, string key)
         {
             object value;
-            return node != null && node.TryGetValue(key, out value) && value != null ? value.ToString() : defaultValue;
+            return node != null && node.TryGetValue(key, out value) ? value : null;
+        }
+
+        public static string GetString(this Dictionary<string, object> node, string key, string defaultValue)
+        {
+            var value = Get(node, key);
+            return value != null ? value.ToString() : defaultValue;
         }
 
         /// <summary>
@@ -18,26 +24,25 @@ namespace Assets.Core.Extensions
         /// </summary>
         public static Dictionary<string, object> GetNode(this Dictionary<string, object> node, string key)
         {
-            object value;
-            return node != null && node.TryGetValue(key, out value) && value is Dictionary<string, object> ? (Dictionary<string, object>)value : new Dictionary<string, object>();
+            return Get(node, key) as Dictionary<string, object> ?? new Dictionary<string, object>();
         }
 
         public static int GetInt(this Dictionary<string, object> node, string key, int defaultValue)
         {
-            object value;
-            return node != null && node.TryGetValue(key, out value) && value != null ? System.Convert.ToInt32(value) : defaultValue;
+            var value = Get(node, key);
+            return value != null ? System.Convert.ToInt32(value) : defaultValue;
         }
 
         public static float GetFloat(this Dictionary<string, object> node, string key, float defaultValue)
         {
-            object value;
-            return node != null && node.TryGetValue(key, out value) && value != null ? System.Convert.ToSingle(value) : defaultValue;
+            var value = Get(node, key);
+            return value != null ? System.Convert.ToSingle(value) : defaultValue;
         }
 
         public static bool GetBool(this Dictionary<string, object> node, string key, bool defaultValue)
         {
-            object value;
-            return node != null && node.TryGetValue(key, out value) && value is bool ? (bool)value : defaultValue;
+            var value = Get(node, key);
+            return value is bool ? (bool)value : defaultValue;
         }
 
         /// <summary>
@@ -45,8 +50,7 @@ namespace Assets.Core.Extensions
         /// </summary>
         public static List<object> GetList(this Dictionary<string, object> node, string key)
         {
-            object value;
-            return node != null && node.TryGetValue(key, out value) && value is List<object> ? (List<object>)value : new List<object>();
+            return Get(node, key) as List<object> ?? new List<object>();
         }
 
         /// <summary>
