@@ -78,5 +78,17 @@ namespace Tests
             Assert.Equal(battle.BattleModel.IsWin ? new[] { "gold x50", "energy x1", "sword x1" } : new[] { "gold x10" }, shown);
             Assert.True(battle == null);
         }
+
+        [Fact]
+        public void OnlyTheFighterThatDiesShowsDeathAmongFightersOfItsCharacter()
+        {
+            Random.InitState(5);
+            var battle = StartBattle();
+            var fighters = battle.BattleModel.FirstTeam.Concat(battle.BattleModel.SecondTeam);
+            var twins = fighters.GroupBy(f => f.Character.Id).First(g => g.Count() > 1).ToList();
+
+            twins[0].ChangeHealth(-twins[0].Health);
+            Assert.Equal(new[] { true, false }, twins.Select(f => battle.Players[f].CharacterController.Animator.GetBool("Death")));
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.Game.Battle;
 using Assets.Core.Game.Battle.Skills;
@@ -28,13 +29,19 @@ namespace Tests
 
             var buttons = ui.SkillPlacers.Select(p => p.GetComponentInChildren<SkillController>()).Where(b => b != null).ToList();
             Assert.Equal(new[] { "rapid_shot", "aimed_shot", "bleeding_shot" }, buttons.Select(b => b.SkillModel.Id));
+            var used = new List<string>();
+            player.OnCreateSkillAction += a => used.Add(a.Id);
             player.SetTarget(battle.BattleModel.SecondTeam[0]);
+            buttons[2].SkillModel.ResetCooldown();
+            buttons[2].Button.onClick.Invoke();
+            Assert.Equal(0f, buttons[2].SkillModel.CurrentCooldown);
             var rapidShot = buttons[0].SkillModel;
             rapidShot.ResetCooldown();
             buttons[0].Button.onClick.Invoke();
             Assert.True(rapidShot.CheckCancel());
             buttons[0].Button.onClick.Invoke();
             Assert.False(rapidShot.CheckCancel());
+            buttons[0].Button.onClick.Invoke();
             Host.Frame();
             Assert.Equal(1f, buttons[0].CooldownImage.fillAmount, 2);
             var aimedShot = buttons[1].SkillModel;
@@ -42,6 +49,8 @@ namespace Tests
             Host.Frames(4);
             buttons[1].Button.onClick.Invoke();
             Assert.Equal(aimedShot.Cooldown, aimedShot.CurrentCooldown);
+            Assert.Equal(new[] { "rapid_shot", "ice_lance" }, used);
+            Assert.Equal(4, manager.GetComponentsInChildren<AudioSource>()[0].OneShots.Count(c => c.name == "click"));
 
             var (attack, health) = (player.Attack, player.MaxHealth);
             ui.StanceAttackButton.onClick.Invoke();

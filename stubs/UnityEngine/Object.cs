@@ -106,8 +106,11 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Objects inside the original map to the clone's parts; lists are copied; an event's
+        /// listeners and an animator's parameters are not serialized, so the clone starts with its own.</summary>
         private static object Remap(object value, Dictionary<Object, Object> map)
         {
+            if (value is Events.UnityEvent || value is IDictionary) return Activator.CreateInstance(value.GetType());
             if (value is Object o)
             {
                 return map.TryGetValue(o, out var mapped) ? mapped : o;

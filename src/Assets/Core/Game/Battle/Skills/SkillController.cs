@@ -6,7 +6,7 @@ namespace Assets.Core.Game.Battle.Skills
 {
     /// <summary>
     /// A skill button: a click uses the skill, or cancels it while it can be cancelled; the fill
-    /// shows the cooldown left.
+    /// shows the cooldown left. A skill above the fighter's level can't be used.
     /// </summary>
     public class SkillController : ControllerBase
     {
@@ -31,7 +31,8 @@ namespace Assets.Core.Game.Battle.Skills
         {
             _manager = manager;
             SkillModel = skillModel;
-            Button.onClick.AddListener(OnClick);
+            // IsLocked is true when the fighter's level reaches the skill's: only then is the button joined.
+            if (SkillModel.IsLocked()) Button.onClick.AddListener(OnClick);
         }
 
         private void OnClick()
