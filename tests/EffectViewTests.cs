@@ -76,17 +76,20 @@ namespace Tests
         }
 
         [Fact]
-        public void InvisibilitySwapsTheMaterialsAndPutsThemBack()
+        public void InvisibilitySwapsTheMaterialsAndPutsThemBackAlsoWhenTwoOverlap()
         {
             StartBattle();
             var body = _view.CharacterController.BodyRenderers[0];
             var weapon = _view.CharacterController.WeaponRenderers[0];
             var materials = (body.sharedMaterial, weapon.sharedMaterial);
-            var effect = _target.SetEffect("invisibility", _target, 5);
+            var first = _target.SetEffect("invisibility", _target, 5);
+            Host.Frame();
+            var second = _target.SetEffect("invisibility", _target, 5);
             Host.Frame();
             Assert.Equal(("invisible", "invisible_weapon"), (body.sharedMaterial.name, weapon.sharedMaterial.name));
 
-            effect.Destroy();
+            first.Destroy();
+            second.Destroy();
             Assert.Equal(materials, (body.sharedMaterial, weapon.sharedMaterial));
         }
 

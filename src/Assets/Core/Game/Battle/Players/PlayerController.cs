@@ -73,8 +73,12 @@ namespace Assets.Core.Game.Battle.Players
 
         public void SetMorfMaterials(Material material, Material weaponMaterial)
         {
-            _bodyMaterials = CharacterController.BodyRenderers.Select(r => r.sharedMaterial).ToList();
-            _weaponMaterials = CharacterController.WeaponRenderers.Select(r => r.sharedMaterial).ToList();
+            // The fighter's own materials are kept once, so an overlapping effect doesn't save the swapped ones.
+            if (_bodyMaterials == null)
+            {
+                _bodyMaterials = CharacterController.BodyRenderers.Select(r => r.sharedMaterial).ToList();
+                _weaponMaterials = CharacterController.WeaponRenderers.Select(r => r.sharedMaterial).ToList();
+            }
             CharacterController.BodyRenderers.ForEach(r => r.sharedMaterial = material);
             CharacterController.WeaponRenderers.ForEach(r => r.sharedMaterial = weaponMaterial);
         }
