@@ -39,8 +39,9 @@ public class SpriteObject
 
 
 
+        // The window restarts, and its count with it.
         if (_frameTimer == 1)
-            _frameTimer = 0;
+            _frameTimer = _lastFrameIndex = 0;
 
         // Wraps back to startFrame once past endFrame.
         if (currentFrame > endFrame)

@@ -7,8 +7,7 @@ namespace Tests
 {
     public class CrowdTests : EngineTest
     {
-        [Fact]
-        public void CrowdIsSplitIntoCombinedGroupsWhoseFrameClocksAndStateAdvance()
+        private static CrowdController Crowd(int fps)
         {
             Random.InitState(3);
             CrowdController crowd = null;
@@ -28,9 +27,15 @@ namespace Tests
                 crowd.TileY = new List<int> { 4, 8 };
                 crowd.StartFrame = new List<int> { 0, 8, 0, 8 };
                 crowd.EndFrame = new List<int> { 7, 15, 7, 15 };
-                crowd.Fps = 10;
+                crowd.Fps = fps;
             });
+            return crowd;
+        }
 
+        [Fact]
+        public void CrowdIsSplitIntoCombinedGroupsWhoseFrameClocksAndStateAdvance()
+        {
+            var crowd = Crowd(10);
             Host.Frame(0.05f);
             var groups = crowd.transform.Cast<Transform>().ToList();
             var materials = groups.Select(g => g.GetComponent<MeshRenderer>().sharedMaterial).ToList();
@@ -56,6 +61,21 @@ namespace Tests
             crowd.ChangeCrowdState();
             Host.Frame();
             Assert.Equal(0.92f, materials[1].GetFloat("_happyToIdle"), 4);
+        }
+
+        [Fact]
+        public void FramesOneSpriteFrameLongAdvanceByOneAcrossTheWindowRestartAndWrapPastTheEnd()
+        {
+            var crowd = Crowd(4);
+            Host.Frame(0.25f);
+            var material = crowd.transform.Cast<Transform>().First().GetComponent<MeshRenderer>().sharedMaterial;
+            var (idle, happy) = (Shader.PropertyToID("_TileHappy"), Shader.PropertyToID("_TileIdle"));
+            for (var i = 0; i < 12; i++)
+            {
+                var (idleFrame, happyFrame) = (material.GetInt(idle), material.GetInt(happy));
+                Host.Frame(0.25f);
+                Assert.Equal((idleFrame == 7 ? 0 : idleFrame + 1, happyFrame == 15 ? 8 : happyFrame + 1), (material.GetInt(idle), material.GetInt(happy)));
+            }
         }
     }
 }
