@@ -110,6 +110,7 @@ public class CrowdController : MonoBehaviour
         _propIDs = new PropertyIDs();
 
         _meshPattern = CreateMesh();
+        _allInstance.Add(_meshPattern);
         _shader = Shader.Find(ShaderName);
 
         for (int i = 0; i < PositionObjects.Count; i++)
@@ -274,6 +275,7 @@ public class CrowdController : MonoBehaviour
 
         _allInstance.Add(crowdObject);
         _allInstance.Add(crowdMaterial);
+        _allInstance.Add(finalMesh);
 
         return crowdObject;
     }
@@ -330,8 +332,8 @@ public class CrowdController : MonoBehaviour
     }
 
     /// <summary>
-    /// Tracks the crowd GameObjects and the materials made with new. Such materials are not
-    /// released along with their objects.
+    /// Tracks the crowd GameObjects and the materials and meshes made with new. Such materials and
+    /// meshes are not released along with their objects.
     /// </summary>
     void DestroyAllInstance()
     {

@@ -35,7 +35,7 @@ public class ShatteredObjectController : MonoBehaviour
             // The explosion force below adds on top of this starting velocity.
             body.velocity = this.StartVelocity;
             body.AddExplosionForce(Random.Range(this.ExplosionPower.x, this.ExplosionPower.y), this.transform.position + this.ExplosionPoint, this.ExplosionRadius, this.ExplosionUpward);
-            body.AddTorque(new Vector3(Random.Range(this.ExplosionTorque, this.ExplosionTorque), Random.Range(this.ExplosionTorque, this.ExplosionTorque), Random.Range(this.ExplosionTorque, this.ExplosionTorque)));
+            body.AddTorque(new Vector3(Random.Range(-this.ExplosionTorque, this.ExplosionTorque), Random.Range(-this.ExplosionTorque, this.ExplosionTorque), Random.Range(-this.ExplosionTorque, this.ExplosionTorque)));
 
             var coll = shard.gameObject.AddComponent<MeshCollider>();
             // Unity requires a convex MeshCollider on a non-kinematic Rigidbody.

@@ -35,8 +35,17 @@ namespace Tests
         public void WithNoServerTheGameWaitsAndCountsTheFailure()
         {
             var manager = Boot(withServer: false);
+            var log = new System.IO.StringWriter();
+            var output = System.Console.Out;
+            System.Console.SetOut(log);
+            Debug.logger.logEnabled = true;
+            manager.SetUrl();
             RunUntil(() => manager.RequestManager.CountFail > 0);
             Host.Frames(10);
+            Debug.logger.logEnabled = false;
+            System.Console.SetOut(output);
+            Assert.Contains("request failed", log.ToString());
+            Assert.DoesNotContain(manager.Player.Auth, log.ToString());
             Assert.Equal("boot", Scene);
             Assert.Equal(1, manager.RequestManager.CountFail);
             manager.TransactionManager.AddTransaction("energy_pack", "o9", 9);

@@ -150,7 +150,7 @@ namespace Assets.Core.Manager
         {
             UrlServer = MainUrl + Player.Uid + "/" + Player.Auth;
             UrlLoginServer = _battleUrl + Player.Uid + "/" + Player.Auth;
-            Debug.Log(UrlServer);
+            Debug.Log(MainUrl + Player.Uid);
         }
 
         IEnumerator WaitServer()

@@ -66,7 +66,7 @@ namespace Assets.Core.Manager
 
                 error = www.error;
                 CountFail++;
-                Debug.Log("request failed " + url + ": " + error);
+                Debug.Log("request failed: " + error);
             }
 
             if (onComplete != null)

@@ -313,7 +313,7 @@ namespace Assets.Core.Models.Battle
 		{
 			foreach (PlayerModel player in team)
 			{
-				player.OnCreateSkillAction -= OnCreateSkillAction;
+				player.OnCreateSkillAction -= OnCreateAction;
                 player.OnCreateEffect -= CallCreateEffect;
                 player.Dispose();
 			}

@@ -328,7 +328,7 @@ namespace Assets.Core.Models.Battle
                 {
                     if (OnHeal != null)
                     {
-                        OnHeal(result);
+                        OnHeal(-result);
                     }
                 }
                 else
