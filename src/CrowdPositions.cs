@@ -28,7 +28,7 @@ public class CrowdPositions : MonoBehaviour
         // With amount 1 the loop never runs, so there is no division by a zero _temp.
         for (int q = 1; q <= _temp; q++)
         {
-            a = (offset + ((angle / (float)(_temp)) * q)) * Mathf.Deg2Rad;
+            a = (offset + ((angle / _temp) * q)) * Mathf.Deg2Rad;
             o = new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a)) * distance;
             o.y = transform.position.y;
 

@@ -146,7 +146,7 @@ namespace Assets.Core.Game.Battle
 
         private void CreateHealthBar(PlayerModel playerModel, Transform followTransform)
         {
-            var go = Instantiate(BattleUiController.Container.HealthBarPrefab) as GameObject;
+            var go = Instantiate(BattleUiController.Container.HealthBarPrefab);
             var controller = go.GetComponent<HealthBarController>();
             controller.CachedTransform.SetParent(BattleUiController.Container.HealthRoot, false);
             controller.Init(this, playerModel, followTransform);
@@ -154,7 +154,7 @@ namespace Assets.Core.Game.Battle
 
         private void CreatePlayerObject(Transform parent, Transform healthParent, PlayerModel playerModel)
         {
-            var go = Instantiate(Resources.Load<GameObject>(playerModel.CharacterView.Prefab)) as GameObject;
+            var go = Instantiate(Resources.Load<GameObject>(playerModel.CharacterView.Prefab));
             var controller = go.GetComponent<PlayerController>();
             controller.CachedTransform.SetParent(parent, false);
             controller.Init(_manager, this, playerModel);
@@ -173,14 +173,14 @@ namespace Assets.Core.Game.Battle
 
         private void OnCreateSkillAction(SkillActionBase skillAction)
         {
-            var go = Instantiate(Resources.Load<GameObject>(skillAction.SkillView.Prefab), Container.EnemyesRootTransform, false) as GameObject;
+            var go = Instantiate(Resources.Load<GameObject>(skillAction.SkillView.Prefab), Container.EnemyesRootTransform, false);
             var controller = go.GetComponent<SkillActionController>();
             controller.Init(_manager, skillAction, this);
         }
 
         private void OnCreateEffect(EffectModelBase effectModel)
         {
-            var go = Instantiate(Resources.Load<GameObject>(effectModel.EffectView.Prefab)) as GameObject;
+            var go = Instantiate(Resources.Load<GameObject>(effectModel.EffectView.Prefab));
             var controller = go.GetComponent<EffectController>();
             controller.CachedTransform.SetParent(Container.EnemyesRootTransform, false);
             controller.Init(_manager, effectModel, this);

@@ -48,7 +48,7 @@ namespace Assets.Core.Game.Battle
             for (int i = 0; i < skills.Count; i++)
             {
                 var skill = skills[i];
-                var go = Instantiate(Container.SkillViewPrefab) as GameObject;
+                var go = Instantiate(Container.SkillViewPrefab);
                 var skullController = go.GetComponent<SkillController>();
                 // Cached fields are refreshed before CachedTransform is used for parenting.
                 skullController.UpdateCachedFields();

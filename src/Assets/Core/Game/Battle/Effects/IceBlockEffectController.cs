@@ -41,7 +41,7 @@ namespace Assets.Core.Game.Battle.Effects
         {
             // The rock is a sibling of the fighter at local zero, not its child, so it is
             // positioned independently of the fighter's own transform.
-            var go = Instantiate(EffectPrefab, _targetController.CachedTransform.parent) as GameObject;
+            var go = Instantiate(EffectPrefab, _targetController.CachedTransform.parent);
             _iceRockController = go.GetComponent<IceRockController>();
             _iceRockController.UpdateCachedFields();
             _iceRockController.CachedTransform.localPosition = Vector3.zero;

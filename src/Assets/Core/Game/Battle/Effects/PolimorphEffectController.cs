@@ -37,12 +37,12 @@ namespace Assets.Core.Game.Battle.Effects
         {
             if (EffectPrefab != null)
             {
-                var go = Instantiate(EffectPrefab, _targetController.CachedTransform.parent) as GameObject;
+                var go = Instantiate(EffectPrefab, _targetController.CachedTransform.parent);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.rotation = _targetController.CachedTransform.rotation;
             }
 
-            var instanceGo = Instantiate(MorfPrefab, _targetController.CachedTransform.parent) as GameObject;
+            var instanceGo = Instantiate(MorfPrefab, _targetController.CachedTransform.parent);
             _morfController = instanceGo.GetComponent<PlayerController>();
             // The morph is initialised with the target's model, so it reflects the same fighter
             // state.
@@ -64,7 +64,7 @@ namespace Assets.Core.Game.Battle.Effects
         {
             if (EffectPrefab != null)
             {
-                var go = Instantiate(EffectPrefab, _targetController.CachedTransform.parent) as GameObject;
+                var go = Instantiate(EffectPrefab, _targetController.CachedTransform.parent);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.rotation = _targetController.CachedTransform.rotation;
             }

@@ -48,7 +48,7 @@ namespace Assets.Core.Game.Battle.Effects
                 return;
             }
 
-            var go = Instantiate(EffectPrefab, TargetController.CachedTransform.parent) as GameObject;
+            var go = Instantiate(EffectPrefab, TargetController.CachedTransform.parent);
             _autoDestruct = go.GetComponent<AutoDestruct>();
             go.transform.localPosition = Vector3.zero;
             go.transform.rotation = TargetController.CachedTransform.rotation;

@@ -33,7 +33,7 @@ namespace Assets.Core.Game.Battle.Effects
                 return;
             }
 
-            var go = Instantiate(TickEffectPrefab, TargetController.CachedTransform.parent) as GameObject;
+            var go = Instantiate(TickEffectPrefab, TargetController.CachedTransform.parent);
             go.transform.localPosition = Vector3.zero;
             go.transform.rotation = TargetController.CachedTransform.rotation;
         }

@@ -50,7 +50,7 @@ namespace Assets.Core.Models.Battle.SkillActions
 
                 // Uses the health ratio, so 30/100 (0.3) is picked over 40/200 (0.2) only if
                 // lower; ties keep the earlier ally.
-                temp = (float)playerModel.Health / (float)playerModel.MaxHealth;
+                temp = (float)playerModel.Health / playerModel.MaxHealth;
 
                 if (temp < minHealth)
                 {

@@ -50,7 +50,7 @@ namespace Assets.Core.Models.Battle.SkillActions
 
                 // Ratio rather than raw health, so an ally at 50/200 (0.25) is chosen over one at
                 // 40/100 (0.4).
-                temp = (float)playerModel.Health / (float)playerModel.MaxHealth;
+                temp = (float)playerModel.Health / playerModel.MaxHealth;
 
                 if(temp < minHealth)
                 {

@@ -39,7 +39,7 @@ namespace Assets.Core.Models.Battle.SkillActions
                     continue;
                 }
 
-                temp = (float)playerModel.Health / (float)playerModel.MaxHealth;
+                temp = (float)playerModel.Health / playerModel.MaxHealth;
 
                 if (temp < minHealth)
                 {
