@@ -37,7 +37,7 @@ namespace Tests
             a[1].SetTarget(b[1]);
             Run(a[1], View("rapid_shot", "rapid_shot_mod", 100), 0.25f);
             Run(a[1], View("rapid_shot", "rapid_shot_mod", 0), 0.25f);
-            Assert.Equal((600, 4), (b[1].Health, b[1].ConuntEffect("stun")));
+            Assert.Equal((600, 4), (b[1].Health, b[1].CountEffect("stun")));
             Hp(a[2], 100);
             Run(a[2], View("heal", "heal_mod", 100));
             Run(a[2], View("heal", "heal_mod", 0));
@@ -112,7 +112,7 @@ namespace Tests
             var hidden = b[1].SetEffect("invisibility", b[1], 9);
             Run(a[0], View("ice_wave", "ice_wave_mod"));
             Assert.Equal(new[] { 1120, 770, 0 }, b.Select(p => p.Health));
-            Assert.Equal((false, 2), (hidden.IsPlaying, b[1].ConuntEffect("frost")));
+            Assert.Equal((false, 2), (hidden.IsPlaying, b[1].CountEffect("frost")));
             Assert.Empty(b[1].Blockers);
         }
 

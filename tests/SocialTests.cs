@@ -65,7 +65,7 @@ namespace Tests
         {
             var connect = new SocialConnect(Node("gc_uid", "g1", "gc_name", "Gc", "local_photo_url", "me.png"));
             connect.SetName("Me");
-            connect.SetCounty("NZ");
+            connect.SetCountry("NZ");
             connect.SetDevice("phone");
             Assert.Equal(new object[] { "Me", "NZ", "phone" }, new[] { Local(connect, "name"), Local(connect, "country"), Local(connect, "device") });
 

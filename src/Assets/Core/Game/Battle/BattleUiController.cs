@@ -49,12 +49,12 @@ namespace Assets.Core.Game.Battle
             {
                 var skill = skills[i];
                 var go = Instantiate(Container.SkillViewPrefab);
-                var skullController = go.GetComponent<SkillController>();
+                var skillController = go.GetComponent<SkillController>();
                 // Cached fields are refreshed before CachedTransform is used for parenting.
-                skullController.UpdateCachedFields();
-                skullController.CachedTransform.SetParent(Container.SkillPlacers[i], false);
-                skullController.Init(_manager, skill);
-                _skills[skill] = skullController;
+                skillController.UpdateCachedFields();
+                skillController.CachedTransform.SetParent(Container.SkillPlacers[i], false);
+                skillController.Init(_manager, skill);
+                _skills[skill] = skillController;
             }
 		    
 		    Container.StanceAttackButton.onClick.AddListener(OnStanceAttackButtonClick);

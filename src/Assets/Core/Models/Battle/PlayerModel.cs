@@ -194,7 +194,7 @@ namespace Assets.Core.Models.Battle
         /// <summary>
         /// Counts stacked copies of one effect id; returns zero when none are present.
         /// </summary>
-        public int ConuntEffect(string effectId)
+        public int CountEffect(string effectId)
         {
             int result = 0;
             for (int i = 0; i < Effects.Count; i++)

@@ -43,7 +43,7 @@ namespace Assets.framework.models.social_connect
             Data[TypeSocial.Local].OnChanged += OnChangedData;
         }
 
-        private void OnChangedData(string arg1, string arg2)
+        private void OnChangedData(string key, string value)
         {
             if (OnChange != null) 
                 OnChange();
@@ -98,7 +98,7 @@ namespace Assets.framework.models.social_connect
             Data[TypeSocial.Local].SetName(name);
         }
 
-        public void SetCounty(string country)
+        public void SetCountry(string country)
         {
             Data[TypeSocial.Local].SetCountry(country);
         }

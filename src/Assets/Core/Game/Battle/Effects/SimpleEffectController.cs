@@ -60,7 +60,7 @@ namespace Assets.Core.Game.Battle.Effects
             {
                 // Effects with the same id can stack; the bool is cleared only when fewer than 2
                 // remain, taken to mean this one is the last.
-                var counter = TargetController.PlayerModel.ConuntEffect(EffectModel.Id);
+                var counter = TargetController.PlayerModel.CountEffect(EffectModel.Id);
                 if (counter < 2)
                 {
                     TargetController.AnimatorSetBool(EffectAnimatinBool, false);

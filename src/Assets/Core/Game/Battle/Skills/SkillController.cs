@@ -31,8 +31,8 @@ namespace Assets.Core.Game.Battle.Skills
         {
             _manager = manager;
             SkillModel = skillModel;
-            // IsLocked is true when the fighter's level reaches the skill's: only then is the button joined.
-            if (SkillModel.IsLocked()) Button.onClick.AddListener(OnClick);
+            // IsUnlocked is true when the fighter's level reaches the skill's: only then is the button joined.
+            if (SkillModel.IsUnlocked()) Button.onClick.AddListener(OnClick);
         }
 
         private void OnClick()

@@ -46,7 +46,7 @@ namespace Assets.Core.Models.Battle.Skills
     /// <summary>
     /// Returns true when the character's level meets the requirement.
     /// </summary>
-    public bool IsLocked()
+    public bool IsUnlocked()
     {
       int level = Convert.ToInt32(this.PlayerModel.Character.CurrentLevel);
       return level >= this.SkillView.LevelRequirement;

@@ -88,7 +88,7 @@ namespace Assets.Core.Models.Battle.Skills
                 _botTime -= deltaTime;
                 if (_botTime <= 0)
                 {
-                    var ready = Skills.Values.Where(s => s.CurrentCooldown == 0 && s.IsLocked() && s.CheckUse()).ToList();
+                    var ready = Skills.Values.Where(s => s.CurrentCooldown == 0 && s.IsUnlocked() && s.CheckUse()).ToList();
                     if (ready.Count > 0)
                         ready[UnityEngine.Random.Range(0, ready.Count)].Activate();
                     UpdateTimeBot();
