@@ -46,9 +46,9 @@ class BreakedPositions
     {
         for (int i = 0; i < amount; i++)
         {
-            int temp = Random.Range(0,_pos.Count);
-            Positions.Add(_pos[temp]);
-            _pos.RemoveAt(temp);
+            int index = Random.Range(0,_pos.Count);
+            Positions.Add(_pos[index]);
+            _pos.RemoveAt(index);
         }
     }
 }
@@ -115,10 +115,10 @@ public class CrowdController : MonoBehaviour
 
         for (int i = 0; i < PositionObjects.Count; i++)
         {
-            List<CrowdCurrentPosition> positionsTemp = PositionObjects[i].createPositions();
+            List<CrowdCurrentPosition> positions = PositionObjects[i].createPositions();
             // For example, 10 positions with 3 objects gives groups of 3, 3 and 4. With
             // CrowdObjAmount 0 the loop below makes no groups.
-            int crowdAmountTemp = positionsTemp.Count / (CrowdObjAmount == 0 ? 1 : CrowdObjAmount);
+            int groupSize = positions.Count / (CrowdObjAmount == 0 ? 1 : CrowdObjAmount);
 
             for (int j = 0; j < CrowdObjAmount; j++)
             {
@@ -126,10 +126,10 @@ public class CrowdController : MonoBehaviour
                 // is not dropped.
                 if (j == CrowdObjAmount - 1)
                 {
-                    _breakedPositions.Add(new BreakedPositions(positionsTemp, positionsTemp.Count));
+                    _breakedPositions.Add(new BreakedPositions(positions, positions.Count));
                     break;
                 }
-                _breakedPositions.Add(new BreakedPositions(positionsTemp, crowdAmountTemp));
+                _breakedPositions.Add(new BreakedPositions(positions, groupSize));
             }
         }
 
@@ -217,8 +217,7 @@ public class CrowdController : MonoBehaviour
             Vector3 pos = positionList[i].Position + (positionList[i].Position.normalized * Random.Range(0f, 1f));
             Vector3 cameraOrientation = Vector3.one;
 
-            Matrix4x4 mtx2 = Matrix4x4.TRS(pos, rot, cameraOrientation);
-            combine[i].transform = mtx2;
+            combine[i].transform = Matrix4x4.TRS(pos, rot, cameraOrientation);
         }
 
         Mesh finalMesh = new Mesh();

@@ -19,16 +19,16 @@ public class CrowdPositions : MonoBehaviour
     public List<CrowdCurrentPosition> createPositions()
     {
         List<CrowdCurrentPosition> _positions = new List<CrowdCurrentPosition>();
-        int _temp = amount - 1;
+        int steps = amount - 1;
 
         float a = offset * Mathf.Deg2Rad;
         Vector3 o = new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a)) * distance;
         o.y = transform.position.y;
         _positions.Add(new CrowdCurrentPosition(o, this));
-        // With amount 1 the loop never runs, so there is no division by a zero _temp.
-        for (int q = 1; q <= _temp; q++)
+        // With amount 1 the loop never runs, so steps is never a zero divisor.
+        for (int q = 1; q <= steps; q++)
         {
-            a = (offset + ((angle / _temp) * q)) * Mathf.Deg2Rad;
+            a = (offset + ((angle / steps) * q)) * Mathf.Deg2Rad;
             o = new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a)) * distance;
             o.y = transform.position.y;
 

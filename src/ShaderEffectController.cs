@@ -91,8 +91,8 @@ public class ShaderEffectController : MonoBehaviour
             // PingPong gives 0..0.005, so _Amount swings between DistanceAmount and DistanceAmount
             // + 0.005. One full cycle takes about 0.83 s. It overrides the value set above in the
             // same frame.
-            float newTrasparency = Mathf.PingPong(Time.time * 0.012f, 0.005f) + this.DistanceAmount;
-            material.SetFloat("_Amount", newTrasparency);
+            float amount = Mathf.PingPong(Time.time * 0.012f, 0.005f) + this.DistanceAmount;
+            material.SetFloat("_Amount", amount);
         }
 
     }

@@ -19,7 +19,7 @@ public class SpriteObject
     public int clipID;
 
     /// <summary>
-    /// _find counts frames reached within the current one-second window. Only the change since the
+    /// frameIndex counts frames reached within the current one-second window. Only the change since the
     /// last call advances currentFrame. At fps 10, a timer of 0.35 gives 3.
     /// </summary>
     public void FrameEngine()
@@ -29,13 +29,13 @@ public class SpriteObject
         if (_frameTimer >1)
             _frameTimer = 1;
 
-        int _find = (int)(_frameTimer / (1f / fps));
+        int frameIndex = (int)(_frameTimer / (1f / fps));
 
-        if (_find == 0)
+        if (frameIndex == 0)
             _lastFrameIndex = 0;
 
-        currentFrame += (_find - _lastFrameIndex);
-        _lastFrameIndex = _find;
+        currentFrame += (frameIndex - _lastFrameIndex);
+        _lastFrameIndex = frameIndex;
 
 
 

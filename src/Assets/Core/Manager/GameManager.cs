@@ -61,7 +61,7 @@ namespace Assets.Core.Manager
             }
         }
 
-        private DateTime _timeSpan = new DateTime(1970, 1, 1, 0, 0, 0);
+        private DateTime _unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0);
 
         private double _prevUpdateTs;
 
@@ -174,12 +174,12 @@ namespace Assets.Core.Manager
                 _isSetServerTs = true;
             }
             _tsNow = ts;
-            _prevUpdateTs = (DateTime.UtcNow - _timeSpan).TotalSeconds;
+            _prevUpdateTs = (DateTime.UtcNow - _unixEpoch).TotalSeconds;
         }
 
         public void Update()
         {
-            var currTs = (DateTime.UtcNow - _timeSpan).TotalSeconds;
+            var currTs = (DateTime.UtcNow - _unixEpoch).TotalSeconds;
             var delta = currTs - _prevUpdateTs;
             if (delta > 2f)
             {

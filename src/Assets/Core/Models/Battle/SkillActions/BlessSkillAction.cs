@@ -40,7 +40,7 @@ namespace Assets.Core.Models.Battle.SkillActions
             float minHealth = float.MaxValue;
             for (int i = 0; i < Targets.Count; i++)
             {
-                float temp;
+                float healthRatio;
                 PlayerModel playerModel = Targets[i];
 
                 if (playerModel.IsDead)
@@ -50,11 +50,11 @@ namespace Assets.Core.Models.Battle.SkillActions
 
                 // Uses the health ratio, so 30/100 (0.3) is picked over 40/200 (0.2) only if
                 // lower; ties keep the earlier ally.
-                temp = (float)playerModel.Health / playerModel.MaxHealth;
+                healthRatio = (float)playerModel.Health / playerModel.MaxHealth;
 
-                if (temp < minHealth)
+                if (healthRatio < minHealth)
                 {
-                    minHealth = temp;
+                    minHealth = healthRatio;
                     index = i;
                 }
             }

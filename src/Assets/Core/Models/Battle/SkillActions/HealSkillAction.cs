@@ -40,7 +40,7 @@ namespace Assets.Core.Models.Battle.SkillActions
             float minHealth = float.MaxValue;
             for (int i = 0; i < Targets.Count; i++)
             {
-                float temp;
+                float healthRatio;
                 PlayerModel playerModel = Targets[i];
 
                 if (playerModel.IsDead)
@@ -50,11 +50,11 @@ namespace Assets.Core.Models.Battle.SkillActions
 
                 // Ratio rather than raw health, so an ally at 50/200 (0.25) is chosen over one at
                 // 40/100 (0.4).
-                temp = (float)playerModel.Health / playerModel.MaxHealth;
+                healthRatio = (float)playerModel.Health / playerModel.MaxHealth;
 
-                if(temp < minHealth)
+                if (healthRatio < minHealth)
                 {
-                    minHealth = temp;
+                    minHealth = healthRatio;
                     index = i;
                 }
             }

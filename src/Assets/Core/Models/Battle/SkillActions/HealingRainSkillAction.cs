@@ -56,7 +56,7 @@ namespace Assets.Core.Models.Battle.SkillActions
 
         protected void HealingTargets()
         {
-            List<PlayerModel> temp = new List<PlayerModel>();
+            List<PlayerModel> healed = new List<PlayerModel>();
             CacheTargets.Clear();
             foreach (PlayerModel playerModel in Targets)
             {
@@ -67,12 +67,12 @@ namespace Assets.Core.Models.Battle.SkillActions
                 playerModel.Heal(Heal, PlayerModel);
 
                 CacheTargets.Add(playerModel);
-                temp.Add(playerModel);
+                healed.Add(playerModel);
             }
 
             if(OnTick != null)
             {
-                OnTick(temp);
+                OnTick(healed);
             }
         }
     }

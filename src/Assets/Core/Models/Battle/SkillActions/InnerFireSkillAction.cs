@@ -31,7 +31,7 @@ namespace Assets.Core.Models.Battle.SkillActions
             float minHealth = float.MaxValue;
             for (int i = 0; i < team.Count; i++)
             {
-                float temp;
+                float healthRatio;
                 PlayerModel playerModel = team[i];
 
                 if (playerModel.IsDead)
@@ -39,11 +39,11 @@ namespace Assets.Core.Models.Battle.SkillActions
                     continue;
                 }
 
-                temp = (float)playerModel.Health / playerModel.MaxHealth;
+                healthRatio = (float)playerModel.Health / playerModel.MaxHealth;
 
-                if (temp < minHealth)
+                if (healthRatio < minHealth)
                 {
-                    minHealth = temp;
+                    minHealth = healthRatio;
                     index = i;
                 }
             }

@@ -8,7 +8,7 @@ namespace Assets.Core.Models.Battle.SkillActions
             float minHealth = float.MaxValue;
             for (int i = 0; i < Targets.Count; i++)
             {
-                float temp;
+                float healthRatio;
                 PlayerModel playerModel = Targets[i];
 
                 // Allies with the invisibility blocker are skipped, so the effect goes to the
@@ -18,11 +18,11 @@ namespace Assets.Core.Models.Battle.SkillActions
                     continue;
                 }
 
-                temp = (float)playerModel.Health / playerModel.MaxHealth;
+                healthRatio = (float)playerModel.Health / playerModel.MaxHealth;
 
-                if (temp < minHealth)
+                if (healthRatio < minHealth)
                 {
-                    minHealth = temp;
+                    minHealth = healthRatio;
                     index = i;
                 }
             }
